@@ -310,9 +310,6 @@ namespace Sudoku {
 			if(mySudoku.table[r,c] == val)
 				return;//no change
 
-			int size = 9;
-			int sqrtSize = 3;
-
 			if(mySudoku.table[r,c] != 0)
 				mySudoku.filter(r,c,1);
 			
@@ -335,7 +332,7 @@ namespace Sudoku {
 			int deltac = (c/3)*3;
 
 			int i;
-			for(i=0;i<size;i++)
+			for(i=0;i<SudokuModel.n;i++)
 			{
 				
 				if(i != c)
@@ -346,9 +343,9 @@ namespace Sudoku {
 				
 			}
 			
-			for(i=0;i<sqrtSize;i++)
+			for(i=0;i<SudokuModel.sqrtN;i++)
 			{
-				for(int j=0;j<sqrtSize;j++)
+				for(int j=0;j<SudokuModel.sqrtN;j++)
 				{
 					if(deltar+i != r && deltac+j != c)
 						this.sudokuLabels[deltar+i,deltac+j].dirty = true;
@@ -491,7 +488,7 @@ namespace Sudoku {
 	public partial class SudokuModel
 	{
 		public const int n = 9;
-		public const int ing = 3;
+		public const int sqrtN = 3;
 		
 		public SudokuModel()
 		{

@@ -13,7 +13,7 @@ namespace Sudoku {
 					if(x == r && y == c)
 						continue;
 
-					if(x == r || y == c || (x/ing == r/ing && y/ing == c/ing))
+					if(x == r || y == c || (x/sqrtN == r/sqrtN && y/sqrtN == c/sqrtN))
 						tentative[x,y,val] += delta;
 				}
 			}
