@@ -498,7 +498,7 @@ namespace Sudoku {
 		public int[,] table = new int [n,n];
 		public int[,,] tentative = new int[n,n,10];
 
-		private int[] stack = new int[1000];
+		private int[] stack = new int[STACKSIZE];
 
 		public const int STACKSIZE = 1000;
 		private int sp = 0;
