@@ -510,7 +510,7 @@ namespace Sudoku {
 				for(int c=0;c<n;c++)
 				{
 					table[r,c] = 0;
-					for(int num = 0;num<=9;num++)
+					for(int num = 0;num<=n;num++)
 						tentative[r,c,num] = 1;
 				}
 			}
@@ -565,13 +565,13 @@ namespace Sudoku {
 						table[r,c] = 0;
 					}
 
-					for(num=num+1;num<=9;num++)
+					for(num=num+1;num<=n;num++)
 					{
 						if(tentative[r,c,num] > 0)
 							break;//picked one
 					}
 
-					if(num <= 9)// we found one shall we start filtering?
+					if(num <= n)// we found one shall we start filtering?
 					{
 					
 						table[r,c] = num;
