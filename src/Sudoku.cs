@@ -633,18 +633,18 @@ namespace Sudoku {
 	// This represents a menu item of integer choice
 	public class SudokuChoice:MenuItem
 	{
-		public SudokuChoice(string txt, int dex, EventHandler onClick):base(txt, onClick)
+		public SudokuChoice(string txt, int value, EventHandler onClick):base(txt, onClick)
 		{
-			myValue = dex;
+			myValue = value;
 		}
 
 		public int getValue()
 		{
 			return myValue;
 		}
-		public void setValue(int dex)
+		public void setValue(int value)
 		{
-			myValue = dex;
+			myValue = value;
 		}
 
 		private int myValue ;
