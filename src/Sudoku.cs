@@ -177,7 +177,7 @@ namespace Sudoku {
 			this.newGame.Text = "New Game";
 			this.newGame.BackColor = Color.Black;
 			this.newGame.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, FontStyle.Regular);
-			this.newGame.ForeColor = Color.FromArgb(255,255,128); //LEM ON
+			this.newGame.ForeColor = Color.FromArgb(255,255,128); //LEMON
 			this.newGame.Click += new System.EventHandler(this.newGame_Click);
 
 			// checkGame
@@ -187,7 +187,7 @@ namespace Sudoku {
 			this.checkGame.Text = "Check Game";
 			this.checkGame.BackColor = Color.Black;
 			this.checkGame.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, FontStyle.Regular);
-			this.checkGame.ForeColor = Color.FromArgb(255,255,128); //LEM ON
+			this.checkGame.ForeColor = Color.FromArgb(255,255,128); //LEMON
 			this.checkGame.Click += new System.EventHandler(this.checkGame_Click);
 
 			// solveGame
