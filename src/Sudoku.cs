@@ -428,8 +428,7 @@ namespace Sudoku {
 
 		private void checkGame_Click(object sender, System.EventArgs e)
 		{
-			int ret = verifyGame();
-			switch(ret)
+			switch(verifyGame())
 			{
 				case 0:
 					MessageBox.Show("Sorry! Contradicting Setup","Sorry");
