@@ -328,8 +328,8 @@ namespace Sudoku {
 				
 			}
 
-			int deltar = (r/3)*3;
-			int deltac = (c/3)*3;
+			int deltar = (r/SudokuModel.sqrtN)*SudokuModel.sqrtN;
+			int deltac = (c/SudokuModel.sqrtN)*SudokuModel.sqrtN;
 
 			int i;
 			for(i=0;i<SudokuModel.n;i++)
